@@ -1,0 +1,40 @@
+using TMPro;
+using UnityEngine;
+
+public class ToolInfoUIManager : MonoBehaviour
+{
+    [SerializeField] private TMP_Text toolTitle;
+    [SerializeField] private TMP_Text toolState;
+    [SerializeField] private TMP_Text productInfo;
+    [SerializeField] private GameObject toolInfoUI;
+
+
+    public static ToolInfoUIManager instance;
+    public bool isHiding;
+
+    private void Start()
+    {
+        if (instance)
+        {
+            Destroy(this);
+            return;
+        }
+        instance = this;
+    }
+
+    public void SetAndShowUI(string _toolTitle, string _toolState, string _productInfo)
+    {
+        isHiding = false;
+        toolTitle.text = _toolTitle;
+        toolState.text = _toolState;
+        productInfo.text = _productInfo;
+        toolInfoUI.SetActive(true);
+    }
+
+    public void HideUI()
+    {
+        isHiding = true;
+        toolInfoUI.SetActive(false);
+    }
+
+}
