@@ -44,7 +44,7 @@ public class InventoryManagerSyveren : NetworkBehaviour
                 }
             }
         }
-        gameObject.GetComponent<PlayerInHand>().SetInHandObject(selection);
+        SetCurentItem();
 
     }
 
@@ -166,7 +166,7 @@ public class InventoryManagerSyveren : NetworkBehaviour
 
             gameObject.GetComponent<PlayerInHand>().DropItem(selection);
         }
-        InventoryUIManager.instance.UpdateItemSlot("" , selection);
+        InventoryUIManager.instance.UpdateItemSlot(inventory[selection] == null ? "" : $"{inventory[selection].itemName} X {inventory[selection].currentStackedAmount}", selection);
     }
 
 
@@ -187,7 +187,7 @@ public class InventoryManagerSyveren : NetworkBehaviour
             if (inventory[i] != null && inventory[i].itemType == item.itemType && inventory[i].isStackable && inventory[i].currentStackedAmount != inventory[i].maxStackableAmount)
             {
                 // Already have the item
-                inventory[i] = potentialItem.item;
+                inventory[i].currentStackedAmount += potentialItem.item.currentStackedAmount;
                 Destroy(potentialItem.gameObject);
                 RefreshUISlot(i);
                 return;

@@ -59,7 +59,7 @@ public class PlayerInHand : NetworkBehaviour
 
         foreach (GameObject item in prefabsList.prefabs)
         {
-            if (item.name + "(Clone)" == name)
+            if (name.StartsWith(item.name + "(Clone)"))
             {
                 GameObject obj = GameObject.Instantiate(item, position, Quaternion.identity);
 

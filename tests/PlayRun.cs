@@ -27,3 +27,40 @@ static class PlayRun
         return output;
     }
 }
+
+// The same world in this process, for what the network calls directly.
+static class InProcess
+{
+    static bool registered;
+
+    public static void Load(string scene)
+    {
+        if (!registered)
+            Scenes.Register();
+        registered = true;
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        UnityEngine.Engine.Frame();
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+            UnityEngine.Engine.Frame();
+    }
+
+    public static string Output(System.Action act)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+}
