@@ -51,7 +51,9 @@ public static class Play
         switch (words[0])
         {
             case "scene":
+                // Loaded at once, so that its first frame (Start) has run before the next command.
                 SceneManager.LoadScene(rest);
+                SceneManager.LoadPending();
                 return true;
             case "wait":
                 int frames = (int)Math.Round(float.Parse(words[1], Invariant) / Time.deltaTime);

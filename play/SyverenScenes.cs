@@ -39,9 +39,7 @@ public static partial class Scenes
         Set(canvas.AddComponent<InventoryUIManager>(), "inventorySlots", slots);
         ToolInfo(canvas);
 
-        GameObject pot = Pot<BasicPotNetworked>("BasicPotNetworked", 0, 1, 3, "growTime", 10f);
-        pot.AddComponent<NetworkObject>();
-        pot.AddComponent<ControlScript>();
+        NetworkedPot("BasicPotNetworked", 0, 1, 3);
 
         Dictionary<string, Item> items = ItemPrefabs();
         List<GameObject> worldPrefabs = new List<GameObject>();
@@ -63,6 +61,15 @@ public static partial class Scenes
         GameObject panel = Inactive(Make("ToolInfo", canvas));
         Set(canvas.AddComponent<ToolInfoUIManager>(), "toolTitle", Text<TextMeshProUGUI>("ToolTitle", panel), "toolState", Text<TextMeshProUGUI>("ToolState", panel),
             "productInfo", Text<TextMeshProUGUI>("ProductInfo", panel), "toolInfoUI", panel, "isHiding", true);
+    }
+
+    // The networked pot: NetworkObject, BasicPotNetworked (growTime 10) and ControlScript.
+    static GameObject NetworkedPot(string name, float x, float y, float z)
+    {
+        GameObject pot = Pot<BasicPotNetworked>(name, x, y, z, "growTime", 10f);
+        pot.AddComponent<NetworkObject>();
+        pot.AddComponent<ControlScript>();
+        return pot;
     }
 
     // A growing pot at a position with its parts and materials; settings are field, value pairs.

@@ -204,7 +204,7 @@ public class DriveThruManager : NetworkBehaviour
                     // the destroyed reference compares equal to null, which leads to NextCustomer.
                     if (CurrentNode == 2)
                     {
-                        Destroy(CurrentCustomer);
+                        Destroy(CurrentCustomer.gameObject);
                         DestroyCurrentCustomerRpc(); 
                         return;
                     }

@@ -97,8 +97,8 @@ namespace Unity.Netcode
     {
         NetworkManager manager;
 
-        public ulong NetworkObjectId { get; private set; }
-        public ulong OwnerClientId { get; private set; }
+        [NonSerialized] public ulong NetworkObjectId;
+        [NonSerialized] public ulong OwnerClientId;
         public bool IsSpawned { get; private set; }
         public bool IsOwner { get { return IsSpawned && manager && OwnerClientId == manager.LocalClientId; } }
 
