@@ -20,7 +20,7 @@ public static partial class Scenes
         GameObject.Find("NetworkManager").AddComponent<FacepunchTransport>();
         Set(Make("SteamConnectionStarter").AddComponent<SteamConnectionStarter>(),
             "inHandTXT", Inactive(Text<TextMeshProUGUI>("InHandText", canvas).gameObject).GetComponent<TMP_Text>(),
-            "startingGamePNL", Make("StartingGamePanel", canvas));
+            "startingGamePNL", Text<TextMeshProUGUI>("Text", Make("StartingGamePanel", canvas), "Starting game").transform.parent.gameObject);
     }
 
     // Everything of the grounds but what starts the connection; returns the Canvas.
