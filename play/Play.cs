@@ -35,9 +35,9 @@ public static class Play
             if (Act(words, rest))
                 Engine.Frame();
         }
-        catch (FormatException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
         {
-            Console.WriteLine("Error: bad value in '" + line + "'");
+            Console.WriteLine("Error: bad or missing value in '" + line + "'");
         }
         catch (ArgumentException e)
         {
@@ -61,8 +61,9 @@ public static class Play
                     Engine.Frame();
                 return false;
             case "key":
-                foreach (string key in words.Skip(1))
-                    Input.Press(Enum.TryParse(key, out KeyCode code) && Enum.IsDefined(code) ? code : throw new ArgumentException("no key " + key));
+                KeyCode[] keys = words.Skip(1).Select(key => Enum.GetNames<KeyCode>().Contains(key) ? Enum.Parse<KeyCode>(key) : throw new ArgumentException("no key " + key)).ToArray();
+                foreach (KeyCode key in keys)
+                    Input.Press(key);
                 return true;
             case "mouse":
                 Input.Move(float.Parse(words[1], Invariant), float.Parse(words[2], Invariant));

@@ -154,7 +154,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         B, E, F, G, X,
         Escape
@@ -201,8 +200,7 @@ namespace UnityEngine
     public enum CursorLockMode
     {
         None,
-        Locked,
-        Confined
+        Locked
     }
 
     public static class Cursor

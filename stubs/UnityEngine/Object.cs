@@ -51,11 +51,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Cloner.Clone(original, null);
@@ -95,8 +90,6 @@ namespace UnityEngine
         internal bool kept;
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -104,7 +97,6 @@ namespace UnityEngine
             transform = AddComponent<Transform>();
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {
