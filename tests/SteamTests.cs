@@ -32,7 +32,7 @@ public class SteamTests
     [Fact]
     public void AJoiningFriendGetsAMemberCard()
     {
-        string output = Run("friend-join FriendB; wait 0.1; show");
+        string output = Run("friend-join FriendB; show");
         Assert.Contains("FriendB joined the lobby (SteamLobbyManager)", output);
         Assert.Contains("MemberCard(Clone)/PlayerName: Tester\nLobbyCanvas/MembersList/MemberCard(Clone)/PlayerName: FriendB\n", output);
     }

@@ -42,9 +42,10 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            frame++;
             Time.time += Time.deltaTime;
+            // Delivered as the frame begins: what the callbacks make starts in this frame.
             Steamworks.SteamService.DeliverDue();
+            frame++;
             foreach (Component c in components.ToList())
                 if (c is MonoBehaviour b && !b.started && b.created < frame && IsLive(b))
                 {
