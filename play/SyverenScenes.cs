@@ -18,9 +18,11 @@ public static partial class Scenes
     {
         GameObject canvas = Grounds();
         GameObject.Find("NetworkManager").AddComponent<FacepunchTransport>();
-        Set(Make("SteamConnectionStarter").AddComponent<SteamConnectionStarter>(),
-            "inHandTXT", Inactive(Text<TextMeshProUGUI>("InHandText", canvas).gameObject).GetComponent<TMP_Text>(),
-            "startingGamePNL", Text<TextMeshProUGUI>("Text", Make("StartingGamePanel", canvas), "Starting game").transform.parent.gameObject);
+        TMP_Text inHandText = Text<TextMeshProUGUI>("InHandText", canvas);
+        inHandText.gameObject.SetActive(false);
+        GameObject startingPanel = Make("StartingGamePanel", canvas);
+        Text<TextMeshProUGUI>("Text", startingPanel, "Starting game");
+        Set(Make("SteamConnectionStarter").AddComponent<SteamConnectionStarter>(), "inHandTXT", inHandText, "startingGamePNL", startingPanel);
     }
 
     // Everything of the grounds but what starts the connection; returns the Canvas.
