@@ -33,6 +33,8 @@ public class BasicDryingRack : NetworkBehaviour
         if(ammountOnRack > 0)
         {
             timer = Time.fixedDeltaTime + timeToNextQualityImprovment;
+            currentQualityStep = 0;
+            isFullyDry = false;
         }
         else { return; }
         int visibleSticks = Mathf.Min(ammount, spaceWeedSticks.Count);
@@ -107,18 +109,20 @@ public class BasicDryingRack : NetworkBehaviour
         
         float t = NetworkManager.Singleton.ServerTime.TimeAsFloat;
 
-        ReSyncWithServerClientRPC(currentQualityStep, timer, t, ammountOnRack, rpcParams);
+        ReSyncWithServerClientRPC(currentQualityStep, timer, t, ammountOnRack, hasProduct, isFullyDry, rpcParams);
     }
 
     [ClientRpc]
-    public void ReSyncWithServerClientRPC(int _currentQuality, float _timer, float _serverTime, int _ammountOnRack, ClientRpcParams clientRpcParams = default) 
+    public void ReSyncWithServerClientRPC(int _currentQuality, float _timer, float _serverTime, int _ammountOnRack, bool _hasProduct, bool _isFullyDry, ClientRpcParams clientRpcParams = default) 
     {
+        if (_hasProduct) { AddProduct(_ammountOnRack); } else { TakeProduct(); }   //shows or hides the sticks, then the server's values are set below
         currentQualityStep = _currentQuality;
 
         float netDelay = NetworkManager.Singleton.LocalTime.TimeAsFloat - _serverTime;
 
         timer = _timer - netDelay;
         ammountOnRack = _ammountOnRack;
+        isFullyDry = _isFullyDry;
     }
 
 }

@@ -1,7 +1,7 @@
 using Unity.Netcode;
 using UnityEngine;
 
-public class BasicDryingRackControls : MonoBehaviour
+public class BasicDryingRackControls : NetworkBehaviour
 {
     BasicDryingRack basicDryingRack;
 
@@ -24,7 +24,7 @@ public class BasicDryingRackControls : MonoBehaviour
         else if (Input.GetKeyDown(KeyCode.E) && basicDryingRack.hasProduct)
         {
             TakeProductServerRpc();
-            ammountInHand = 20;
+            ammountInHand = basicDryingRack.ammountOnRack;
         }
     }
 

@@ -169,10 +169,13 @@ public class BasicPotNetworked : NetworkBehaviour
         {
             if (timer >= 1 && wateredPercent > 0)
             {
-                grownPercent += 1 / (growTime * 30);
+                grownPercent += (hasLight ? 1 : 0.5f) / (growTime * 30);
                 plant_GO.transform.localScale = new Vector3(grownPercent, grownPercent, grownPercent);
                 wateredPercent -= 0.001f;
-                SendUIInfo();
+                if (GetComponent<ControlScript>().canInteract)
+                {
+                    SendUIInfo();
+                }
             }
             else
             {
@@ -182,7 +185,10 @@ public class BasicPotNetworked : NetworkBehaviour
         if (uiUpdate >= 1 && canGrow == true)
         {
 
-            SendUIInfo();
+            if (GetComponent<ControlScript>().canInteract)
+            {
+                SendUIInfo();
+            }
             uiUpdate = 0;
         }
         else

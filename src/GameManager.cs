@@ -52,7 +52,7 @@ public class GameManager : NetworkBehaviour
         AddressInput = AddressInputField.GetComponent<TMP_InputField>().text;
         PortInput = PortInputField.GetComponent<TMP_InputField>().text;
 
-        NetworkManagerGameObject.GetComponent<UnityTransport>().SetConnectionData(AddressInput,ushort.Parse(PortInput));
+        NetworkManagerGameObject.GetComponent<UnityTransport>().SetConnectionData(AddressInput, ushort.TryParse(PortInput, out ushort Port) ? Port : NetworkManagerGameObject.GetComponent<UnityTransport>().ConnectionData.Port);
     }
 
     [Rpc(SendTo.Server)]
@@ -80,7 +80,8 @@ public class GameManager : NetworkBehaviour
     [Rpc(SendTo.Server)]
     public void DeleteNetworkObjectRpc(ulong NetObjectID)
     {
-        //Destroy the networkobject from all clients
+        //Destroy the networkobject from all clients, only a world item (InteractBlock) that a player picks up
+        if (!NetworkManager.SpawnManager.SpawnedObjects.TryGetValue(NetObjectID, out NetworkObject NetObj) || NetObj.GetComponent<InteractBlock>() == null) return;
         print("Destroying NetObject: " + NetObjectID);
         try
         {

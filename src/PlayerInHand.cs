@@ -25,7 +25,8 @@ public class PlayerInHand : NetworkBehaviour
         if(!IsOwner)
             return;
         InventoryObjects[index] = GameObject.Instantiate(newObject.itemPrefab, playerHandTransform);
-        currentActiveObject = InventoryObjects[index];
+        if (currentActiveObject == null)
+            currentActiveObject = InventoryObjects[index];
         InventoryObjects[index].SetActive(false);
     }
 

@@ -130,12 +130,12 @@ public class PlayerScript : NetworkBehaviour
                     Debug.DrawLine(Camera.transform.position, hit.point);
                 }
 
-                if (Input.GetMouseButtonDown(0))
+                if (Input.GetMouseButtonDown(0) && hit.collider != null)
                 {
                     DoInvokeSpawnItem("GrowPot", GetPlacementPosFromHitPos(hit.point));
                 }
 
-                if (PlacementGhost != null)
+                if (PlacementGhost != null && hit.collider != null)
                 {
                     PlacementGhost.transform.position = GetPlacementPosFromHitPos(hit.point); 
                 }

@@ -22,7 +22,7 @@ public class PlayerUIRayCheck : MonoBehaviour
 
     void Update()
     {
-        if(Physics.Raycast(playerCamera.position , playerCamera.forward , out RaycastHit hit , rayDistance))
+        if(Physics.Raycast(playerCamera.position , playerCamera.forward , out RaycastHit hit , rayDistance) && (ToolInfoUIManager.instance.isHiding || (hit.collider.gameObject.GetComponent<Item_InGame>() == tempItem && hit.collider.gameObject.GetComponent<ControlScript>() == lastInteracted)))
         {
             if(hit.collider.gameObject.GetComponent<BasicPotNetworked>())
             {

@@ -29,6 +29,7 @@ public class SteamLobbyManager : NetworkBehaviour
         if (instance)                                           // Enforce only one LobbyManager
         {
             Destroy(this);
+            return;
         }
         instance = this;
         DontDestroyOnLoad(gameObject);                          // This object will persist between scenes changes

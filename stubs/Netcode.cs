@@ -208,11 +208,18 @@ namespace Unity.Netcode.Transports.UTP
         [SerializeField] internal string ConnectionAddress = "127.0.0.1";
         [SerializeField] internal ushort Port = 7777;
 
+        public ConnectionAddressData ConnectionData { get { return new ConnectionAddressData { Port = Port }; } }
+
         public void SetConnectionData(string ipv4Address, ushort port, string listenAddress = null)
         {
             ConnectionAddress = ipv4Address;
             Port = port;
         }
+    }
+
+    public struct ConnectionAddressData
+    {
+        public ushort Port;
     }
 }
 

@@ -17,8 +17,9 @@ public class MainSceneTests
     [Fact]
     public void JoinSetsTheTransportAndStartsAClientWhoseClickIsNotTheHosts()
     {
-        string output = Run("type AddressInputField 127.0.0.2; type PortInputField 7778; call GameManager OnValueChanged; inspect NetworkManager; "
-            + "call GameManager ClientButton; wait 0.1; inspect Player(Clone); key B; click");
+        string output = Run("type AddressInputField 127.0.0.2; call GameManager OnValueChanged; inspect NetworkManager; type PortInputField 7778; call GameManager OnValueChanged; inspect NetworkManager; "
+            + "call GameManager ClientButton; wait 0.1; inspect Player(Clone); key B; mouse 0 -5; click");
+        Assert.Contains("UnityTransport: ConnectionAddress=\"127.0.0.2\" Port=7777", output);
         Assert.Contains("UnityTransport: ConnectionAddress=\"127.0.0.2\" Port=7778", output);
         Assert.Contains("Connecting to 127.0.0.2:7778", output);
         Assert.Contains("OwnerClientId=1", output);
@@ -61,14 +62,24 @@ public class MainSceneTests
         Assert.Single(Regex.Matches(output, "Destroying NetObject: "));
         Assert.Contains("Error: no object Fries", output);
         Assert.Contains("Milkshake/InteractText: Milkshake[1X]", output);
+
+        InProcess.Load("Main");
+        InProcess.Frames(1);
+        GameManager gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
+        gameManager.HostButton();
+        Unity.Netcode.NetworkObject player = Unity.Netcode.NetworkManager.Singleton.LocalClient.PlayerObject;
+        gameManager.DeleteNetworkObjectRpc(player.NetworkObjectId);
+        InProcess.Frames(1);
+        Assert.True(player);
     }
 
     [Fact]
     public void BuildModeShowsTheGhostOnTheFloorAndTheHostSpawnsAPot()
     {
-        string output = Host("key B; inspect ObjectGhost; mouse 0 -5; click; inspect PlacementGhostPrefab; key B; inspect ObjectGhost; inspect GrowPot(Clone)");
+        string output = Host("key B; click; inspect ObjectGhost; mouse 0 -5; click; inspect PlacementGhostPrefab; key B; inspect ObjectGhost; inspect GrowPot(Clone)");
         Assert.Contains("MeshRenderer: m_Enabled=True", output);
         Assert.Contains("Creating GrowPot At (0.00, 0.00, 9.00)", output);
+        Assert.DoesNotContain("Creating GrowPot At (0.00, 0.00, 0.00)", output);
         Assert.Contains("PlacementGhostPrefab at (0.00, 0.00, 9.00)", output);
         Assert.Contains("MeshRenderer: m_Enabled=False", output);
         Assert.Contains("GrowPot(Clone) at (0.00, 0.00, 9.00)", output);
@@ -88,7 +99,7 @@ public class MainSceneTests
     [Fact]
     public void DryingRackDriesTakesAndLosesTheProduct()
     {
-        string output = Run("key E; wait 3; inspect DryingRack; key E; inspect DryingRack; key E; wait 12; inspect DryingRack");
+        string output = Run("key E; wait 3; inspect DryingRack; key E; inspect DryingRack; key E; inspect DryingRack; wait 12; inspect DryingRack");
         string[] racks = output.Split("DryingRack at");
         Assert.Contains("  child Stick5\n", racks[1]);
         Assert.Contains("ammountOnRack=20 maxQualitySteps=6 currentQualityStep=3 ", racks[1]);
@@ -96,8 +107,9 @@ public class MainSceneTests
         Assert.Contains("  child Stick1 (inactive)", racks[2]);
         Assert.Contains("hasProduct=False", racks[2]);
         Assert.Contains("ammountInHand=20 ", racks[2]);
-        Assert.Contains("ammountOnRack=0 maxQualitySteps=6 currentQualityStep=0 ", racks[3]);
-        Assert.Contains("hasProduct=False", racks[3]);
+        Assert.Contains("ammountOnRack=20 maxQualitySteps=6 currentQualityStep=0 ", racks[3]);
+        Assert.Contains("ammountOnRack=0 maxQualitySteps=6 currentQualityStep=0 ", racks[4]);
+        Assert.Contains("hasProduct=False", racks[4]);
     }
 
     [Fact]
@@ -105,10 +117,13 @@ public class MainSceneTests
     {
         InProcess.Load("Main");
         BasicDryingRack rack = GameObject.Find("DryingRack").GetComponent<BasicDryingRack>();
-        rack.ReSyncWithServerClientRPC(4, 0.5f, Time.time, 20);
+        rack.ReSyncWithServerClientRPC(4, 0.5f, Time.time, 20, true, true);
         Assert.Equal(20, rack.ammountOnRack);
         Assert.Equal(4, Field<int>(rack, "currentQualityStep"));
         Assert.Equal(0.5f, Field<float>(rack, "timer"));
+        Assert.True(rack.hasProduct && rack.isFullyDry && GameObject.Find("Stick5"));
+        rack.ReSyncWithServerClientRPC(0, 0, Time.time, 20, false, false);
+        Assert.False(rack.hasProduct || rack.isFullyDry || GameObject.Find("Stick1"));
     }
 
     static T Field<T>(object target, string name)

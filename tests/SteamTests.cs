@@ -67,6 +67,10 @@ public class SteamTests
         Assert.DoesNotContain("StartingGamePanel", started);
         Assert.Contains("FacepunchTransport: targetSteamId=76561197960265729 ", output);
         Assert.Contains("OwnerClientId=0 ", output);
+
+        string reloaded = Run("scene SteamLobby; wait 0.2; call SteamLobbyManager StartGame; wait 0.3; inspect SyverenPlayer(Clone)");
+        Assert.Single(Regex.Matches(reloaded, "You have joined"));
+        Assert.Contains("OwnerClientId=0 ", reloaded);
     }
 
     [Fact]

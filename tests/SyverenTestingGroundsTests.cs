@@ -65,10 +65,11 @@ public class SyverenTestingGroundsTests
     [Fact]
     public void ToolInfoShowsThePotAWorldItemOrNothing()
     {
-        string output = Run("show; mouse 22.5 0; show; mouse 22.5 0; show");
+        string output = Run("show; mouse 22.5 0; show; mouse 22.5 0; show; mouse -45 0; wait 0.1; show");
         Assert.Contains("Canvas/ToolInfo/ToolTitle: Basic Plant Pot\nCanvas/ToolInfo/ToolState: Needs: Growing Medium\n", output);
         Assert.Contains("Canvas/ToolInfo/ToolTitle: Seed\nCanvas/ToolInfo/ToolState:  X 1\n", output);
-        Assert.Equal(2, output.Split("ToolTitle").Length - 1);
+        Assert.Equal(3, output.Split("ToolTitle").Length - 1);
+        Assert.EndsWith("ToolTitle: Basic Plant Pot\nCanvas/ToolInfo/ToolState: Needs: Growing Medium\nCanvas/ToolInfo/ProductInfo: Product: No Seed\n", output);
     }
 
     [Fact]
@@ -82,6 +83,9 @@ public class SyverenTestingGroundsTests
         foreach (string state in states)
             Assert.True((at = output.IndexOf("ToolState: " + state, at)) > 0, state);
         Assert.Contains("Plant harvested, added to inventory (BasicPotNetworked)", output);
+
+        string seed = Run("key Alpha1; key E; key Alpha2; key E; key Alpha3; key E; mouse 22.5 0; mouse 22.5 0; wait 1.1; show");
+        Assert.EndsWith("ToolTitle: Seed\nCanvas/ToolInfo/ToolState:  X 1\nCanvas/ToolInfo/ProductInfo: \n", seed);
     }
 
     [Fact]
@@ -95,8 +99,9 @@ public class SyverenTestingGroundsTests
     [Fact]
     public void PickUpStacksOnAHeldStackOrTakesTheFirstEmptySlot()
     {
-        string output = Run("mouse 22.5 0; mouse 22.5 0; key E; mouse -22.5 0; mouse -45 0; mouse -22.5 0; key E; show; inspect Seed");
+        string output = Run("mouse 22.5 0; mouse 22.5 0; key E; mouse -22.5 0; mouse -45 0; mouse -22.5 0; key E; show; inspect Seed; key Alpha2; inspect Hand");
         Assert.Contains("Canvas/Slot3/Text: Seed X 2\n", output);
+        Assert.Contains("  child GrowingMedium(Clone) (inactive)\n  child WateringCan(Clone)\n", output);
         Assert.Contains("Canvas/Slot7/Text: Space Weed X 1\n", output);
         Assert.Contains("Error: no object Seed", output);
     }
