@@ -34,33 +34,33 @@ public class ControlScript : NetworkBehaviour
             return;
         }
 
-        Item tempItem = player.currentItem;
-        if (tempItem.itemType == Item.ItemType.GrowingMedium && Input.GetKeyDown(KeyCode.E)) 
+        Item currentItem = player.currentItem;
+        if (currentItem.itemType == Item.ItemType.GrowingMedium && Input.GetKeyDown(KeyCode.E)) 
         {
             AddGrowMediumServerRpc();
         }
 
-        if (tempItem.itemType == Item.ItemType.WateringCan && Input.GetKeyDown(KeyCode.E))
+        if (currentItem.itemType == Item.ItemType.WateringCan && Input.GetKeyDown(KeyCode.E))
         {
             WaterPlantServerRpc();
         }
 
-        if (tempItem.itemType == Item.ItemType.Seed && Input.GetKeyDown(KeyCode.E))
+        if (currentItem.itemType == Item.ItemType.Seed && Input.GetKeyDown(KeyCode.E))
         {
             AddSeedServerRpc();
         }
 
-        if (tempItem.itemType == Item.ItemType.GrowLight && Input.GetKeyDown(KeyCode.E))
+        if (currentItem.itemType == Item.ItemType.GrowLight && Input.GetKeyDown(KeyCode.E))
         {
             AddGrowLightServerRpc();
         }
 
-        if (tempItem.itemType == Item.ItemType.LightStand && Input.GetKeyDown(KeyCode.E))
+        if (currentItem.itemType == Item.ItemType.LightStand && Input.GetKeyDown(KeyCode.E))
         {
             AddLightStandServerRpc();
         }
 
-        if (tempItem.itemType == Item.ItemType.Clippers && Input.GetKeyDown(KeyCode.E))
+        if (currentItem.itemType == Item.ItemType.Clippers && Input.GetKeyDown(KeyCode.E))
         {
             HarvistPlantServerRpc();
         }

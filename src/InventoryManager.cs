@@ -34,12 +34,12 @@ public class InventoryManager : NetworkBehaviour
 
     public string GetItemNameFromNum(int num)
     {
-        string TechnoNames = "";
+        string ItemName = "";
         if ((num >= 0) && (num < GameItemsList.Length))
         {
-            TechnoNames = GameItemsList[num];
+            ItemName = GameItemsList[num];
         }
-        return TechnoNames;
+        return ItemName;
     }
 
     public int GetNumFromItemName(string ItemName)

@@ -31,7 +31,7 @@ public class SteamConnectionStarter : MonoBehaviour
         }
     }
 
-    void OnClientConnectedCallback(ulong obj)
+    void OnClientConnectedCallback(ulong clientId)
     {
         inHandTXT.gameObject.SetActive(true);
         startingGamePNL.SetActive(false);

@@ -51,7 +51,7 @@ public class SteamLobbyManager : NetworkBehaviour
         Debug.Log(friend.Name + " joined the lobby (" + gameObject.name + ")");
         UpdateMembersList();
     }
-    private void OnLobbyGameCreated(Lobby lobby, uint arg2, ushort arg3, SteamId steamID)       // Call back for when the lobby is ready to go
+    private void OnLobbyGameCreated(Lobby lobby, uint ip, ushort port, SteamId serverId)       // Call back for when the lobby is ready to go
     {
         if (!currentLobby.IsOwnedBy(SteamClient.SteamId))
         {
