@@ -106,10 +106,8 @@ public class BasicDryingRack : NetworkBehaviour
                 TargetClientIds = new ulong[] { clientId },
             }
         };
-        
-        float t = NetworkManager.Singleton.ServerTime.TimeAsFloat;
 
-        ReSyncWithServerClientRPC(currentQualityStep, timer, t, ammountOnRack, hasProduct, isFullyDry, rpcParams);
+        ReSyncWithServerClientRPC(currentQualityStep, timer, NetworkManager.Singleton.ServerTime.TimeAsFloat, ammountOnRack, hasProduct, isFullyDry, rpcParams);
     }
 
     [ClientRpc]

@@ -288,9 +288,8 @@ public class BasicPotNetworked : NetworkBehaviour
             return;
         }
 
-        bool check = CheckIfReSync(_wateredPercent, _grownPercent, _growTime, _growTimeMultiplyer, _timer, _hasGrowMedium, _hasSeed, _hasLightStand, _hasLight, _canGrow, _isWatered, _isGrown);
         float serverTime = NetworkManager.Singleton.ServerTime.TimeAsFloat;
-        if (check == true)
+        if (CheckIfReSync(_wateredPercent, _grownPercent, _growTime, _growTimeMultiplyer, _timer, _hasGrowMedium, _hasSeed, _hasLightStand, _hasLight, _canGrow, _isWatered, _isGrown))
         {
             ClientRpcParams clientRpcParams = new ClientRpcParams
             {
@@ -371,7 +370,7 @@ public class BasicPotNetworked : NetworkBehaviour
         growTime = _growTime;
         growTimeMultiplyer = _growTimeMultiplyer;
         float timeDiff = NetworkManager.Singleton.LocalTime.TimeAsFloat - _time;
-        timer = _timer - (timeDiff);
+        timer = _timer - timeDiff;
         Debug.Log(timeDiff);
         if (_hasGrowMedium)
         {

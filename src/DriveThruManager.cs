@@ -35,9 +35,8 @@ public class DriveThruManager : NetworkBehaviour
     {
         CurrentNode = 0;
         UpdateCurrentNodeRpc(CurrentNode);
-        NetworkObject NO = Instantiate(SpaceCarWithCustomerPrefab);
-        NO.transform.position = EntranceNode.transform.position;
-        CurrentCustomer = NO;
+        CurrentCustomer = Instantiate(SpaceCarWithCustomerPrefab);
+        CurrentCustomer.transform.position = EntranceNode.transform.position;
         CurrentCustomer.Spawn(false);
     }
 
@@ -175,8 +174,7 @@ public class DriveThruManager : NetworkBehaviour
                     // 3 units.
                     CurrentCustomer.transform.position = Vector3.Lerp(CurrentCustomer.transform.position, MiddleNode.transform.position, MoveAmount);
 
-                    Vector3 MagnitudeToCheck = CurrentCustomer.transform.position - MiddleNode.transform.position;
-                    if (MagnitudeToCheck.magnitude <= 3)
+                    if ((CurrentCustomer.transform.position - MiddleNode.transform.position).magnitude <= 3)
                     {
                         CurrentNode = 1;
                         MoveAmount = 0;
@@ -190,8 +188,7 @@ public class DriveThruManager : NetworkBehaviour
                     {
                         CurrentCustomer.transform.position = Vector3.Lerp(CurrentCustomer.transform.position, ExitNode.transform.position, MoveAmount);
 
-                        Vector3 MagnitudeToCheck = CurrentCustomer.transform.position - ExitNode.transform.position;
-                        if (MagnitudeToCheck.magnitude <= 3)
+                        if ((CurrentCustomer.transform.position - ExitNode.transform.position).magnitude <= 3)
                         {
                             CurrentNode = 2;
                             UpdateCurrentNodeRpc(CurrentNode);
