@@ -65,7 +65,7 @@ public class InventoryManager : NetworkBehaviour
     void Start()
     {
         //Making the slotItems array same length as slots
-        SlotItems = new InventoryItem[9];
+        SlotItems = new InventoryItem[Slots.Length];
 
         //Fill all slots with random items for testing
         for (int i = 0; i < SlotItems.Length; i++)
