@@ -40,11 +40,11 @@ public class PlayerUIRayCheck : MonoBehaviour
 
                 if (item.isStackable)
                 {
-                    ToolInfoUIManager.instance.SetAndShowUI($"{item.itemName}", $" X {item.currentStackedAmount}", "");
+                    ToolInfoUIManager.instance.SetAndShowUI(item.itemName, $" X {item.currentStackedAmount}", "");
                 }
                 if (!item.isStackable)
                 {
-                    ToolInfoUIManager.instance.SetAndShowUI($"{item.itemName}", $" X 1", "");
+                    ToolInfoUIManager.instance.SetAndShowUI(item.itemName, " X 1", "");
                 }
                 tempItem = hit.collider.gameObject.GetComponent<Item_InGame>();
 
